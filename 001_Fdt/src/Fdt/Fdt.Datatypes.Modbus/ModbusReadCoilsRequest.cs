@@ -1,0 +1,41 @@
+using System.Runtime.Serialization;
+
+namespace Fdt.Communication.Modbus
+{
+	/// <summary>
+	/// This datatype represents the Modbus Read Coils
+    /// transaction request.
+	/// </summary>
+	[DataContract]
+	public class ModbusReadCoilsRequest : ModbusTransactionRequest
+	{
+        /// <summary>
+        /// Start address for the reading. 
+        /// Reading address range is 16 bit integer starting from 0.
+        /// </summary>
+        [DataMember(IsRequired = true)]
+        public ushort StartAddress { get; set; }
+
+        /// <summary>
+        /// Number of coils (e.g. bits) to read.
+        /// </summary>
+        [DataMember(IsRequired = true)]
+        public ushort Quantity { get; set; }
+
+        /// <summary>
+        /// Empty constructor.
+        /// </summary>
+        public ModbusReadCoilsRequest(){}
+
+        /// <summary>
+        /// Constructor initializing the properties.
+        /// </summary>
+        /// <param name="startAddress"></param>
+        /// <param name="quantity"></param>
+        public ModbusReadCoilsRequest(ushort startAddress, ushort quantity)
+        {
+            StartAddress = startAddress;
+            Quantity = quantity;
+        }
+	}
+}

@@ -1,0 +1,23 @@
+using System.Runtime.Serialization;
+using Fdt.Exceptions;
+
+namespace Fdt.Communication.Modbus
+{
+    [DataContract]
+    public class ModbusWriteFileRecordResponse : ModbusTransactionResponse
+    {
+        /// <summary>
+        /// Empty constructor.
+        /// </summary>
+        public ModbusWriteFileRecordResponse(){}
+
+        /// <summary>
+        /// Constructor initializing the properties.
+        /// </summary>
+        /// <param name="communicationReference"></param>
+        public ModbusWriteFileRecordResponse(System.Guid communicationReference)
+	    {
+	        CommunicationReference = communicationReference;
+	    }
+    }
+}

@@ -1,0 +1,18 @@
+using System.Runtime.Serialization;
+using Fdt.Datatypes.Modbus;
+
+namespace Fdt.Datatypes.Modbus
+{
+    [DataContract]
+    public enum ModbusDatatype
+    {
+        [EnumMember]
+        Coil = 0,
+        [EnumMember]
+        DiscreteInput = 1,
+        [EnumMember]
+        HoldingRegister = 2,
+        [EnumMember]
+        InputRegister = 3
+    }
+}
