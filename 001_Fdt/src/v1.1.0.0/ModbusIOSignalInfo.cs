@@ -48,13 +48,13 @@ namespace Fdt.Dtm.IO.Modbus
             switch (ModbusDatatypeInfo.Datatype)
             {
                 case ModbusDatatype.Coil:
-                    return IECDatatype.DT_BOOL;
+                    return IECDatatype.BOOL;
                 case ModbusDatatype.DiscreteInput:
-                    return IECDatatype.DT_BOOL;
+                    return IECDatatype.BOOL;
                 case ModbusDatatype.HoldingRegister:
-                    return IECDatatype.DT_UINT;
+                    return IECDatatype.UINT;
                 case ModbusDatatype.InputRegister:
-                    return IECDatatype.DT_UINT;
+                    return IECDatatype.UINT;
                 default:
                     throw new VerifyException($"{nameof(ModbusDatatypeInfo)} property can not be mapped to IEC datatype");
             }

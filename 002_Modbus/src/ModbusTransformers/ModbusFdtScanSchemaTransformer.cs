@@ -183,7 +183,7 @@ namespace Fdt.Transformers.Modbus
             if (xIpAddr != null && xIpAddr.Value != string.Empty)
             {
                 modbusDeviceAddress = new ModbusDeviceTcpAddress(xIpAddr.Value);
-                modbusDeviceAddress.AddressingMode = ModbusDeviceAddress.AddressingModeSelection.Tcp;
+                modbusDeviceAddress.AddressingMode = ModbusDeviceAddress.AddressingModeSelection.ModbusTcp;
                 var tcpDeviceAddress = (ModbusDeviceTcpAddress)modbusDeviceAddress;
 
                 XAttribute xTcpPort = mbTcpAddressElement.Attribute("tcpPort");
@@ -216,7 +216,7 @@ namespace Fdt.Transformers.Modbus
             if (xMBus != null && xMBus.Value != string.Empty)
             {
                 modbusDeviceAddress = new ModbusDeviceSerialAddress(byte.Parse(xMBus.Value));
-                modbusDeviceAddress.AddressingMode = ModbusDeviceAddress.AddressingModeSelection.Serial;
+                modbusDeviceAddress.AddressingMode = ModbusDeviceAddress.AddressingModeSelection.ModbusSerial;
             }
 
             return modbusDeviceAddress;

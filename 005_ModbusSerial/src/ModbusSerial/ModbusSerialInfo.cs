@@ -7,6 +7,9 @@ namespace Fdt.Modbus
     /// </wiki>
     public abstract class ModbusSerialInfo : ModbusInfo
     {
+        private const string ProtocolIdString = "AE38F988-C9A3-41C1-A8D9-76A5F0890C7F";
+        private static Guid _protocolGUID;
+
         /// <summary>
         /// Provides the unique serial Modbus protocol ID.
         /// </summary>

@@ -1,4 +1,3 @@
-using Fdt.Exceptions;
 using System;
 using System.Runtime.Serialization;
 

@@ -1,4 +1,3 @@
-using Fdt.Exceptions;
 using System.Runtime.Serialization;
 
 namespace Fdt.Communication.Modbus

@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using Fdt.Exceptions;
 
 namespace Fdt.Communication.Modbus
 {

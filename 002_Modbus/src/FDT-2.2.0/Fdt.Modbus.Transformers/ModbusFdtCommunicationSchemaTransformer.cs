@@ -2592,6 +2592,12 @@ namespace Fdt.Transformers.Modbus
                 return TypeOfTransactionResponse.TransactionResponse;
             }
 
+            response = element.Descendants(NsModbusCommunication + "ModbusExceptionRsp").FirstOrDefault();
+            if (response != null)
+            {
+                return TypeOfTransactionResponse.TransactionResponse;
+            }
+
             response = element.Descendants(NsModbusCommunication + "PrivateModbusRsp").FirstOrDefault();
             if (response != null)
             {
@@ -3129,6 +3135,56 @@ namespace Fdt.Transformers.Modbus
             }
 
             string binHexString = data.Aggregate("", (current, ushortBytes) => current + ushortBytes.ToString("x4"));
+            return binHexString;
+        }
+
+        private static byte[] ConvertBinhexStringToArrayOfBytes(string binHexString)
+        {
+            if (string.IsNullOrEmpty(binHexString))
+            {
+                throw new FdtXmlTransformationException("Provided string is invalid. Empty string or null can't be converted.");
+            }
+
+            int numberOfChars = binHexString.Length;
+
+            if (numberOfChars % 2 != 0)
+            {
+                throw new FdtXmlTransformationException("Provided string is invalid. The number of chars has to be dividable by 2.");
+            }
+
+            byte[] array = new byte[numberOfChars / 2];
+
+            for (int i = 0; i < numberOfChars; i += 2)
+            {
+                try
+                {
+                    array[i / 2] = Convert.ToByte(binHexString.Substring(i, 2), 16);
+                }
+                catch (ArgumentException ae)
+                {
+                    throw new FdtXmlTransformationException("Provided string is invalid. See inner exception for details.", ae);
+                }
+                catch (FormatException fe)
+                {
+                    throw new FdtXmlTransformationException("Provided string is invalid. See inner exception for details.", fe);
+                }
+                catch (OverflowException oe)
+                {
+                    throw new FdtXmlTransformationException("Provided string is invalid. See inner exception for details.", oe);
+                }
+            }
+
+            return array;
+        }
+
+        private static string ConvertArrayOfBytesToBinHexString(IEnumerable<byte> data)
+        {
+            if (data == null)
+            {
+                throw new FdtXmlTransformationException("Provided bytes are null");
+            }
+
+            string binHexString = data.Aggregate("", (current, dataByte) => current + dataByte.ToString("x2"));
             return binHexString;
         }
 

@@ -1,7 +1,5 @@
 using Fdt.Datatypes;
 using Fdt.Datatypes.Modbus;
-using Fdt.Datatypes.Modbus.Serial;
-using Fdt.Datatypes.Modbus.TCP;
 using Fdt.Dtm;
 using Fdt.Dtm.Channels;
 using Fdt.Dtm.IO;

@@ -125,7 +125,7 @@ namespace Fdt.Transformers.ModbusSerial
                         if (modBusAddress is ModbusDeviceSerialAddress)
                         {
                             var serialAddress = modBusAddress as ModbusDeviceSerialAddress;
-                            serialAddress.AddressingMode = ModbusDeviceAddress.AddressingModeSelection.Absolute;
+                            serialAddress.AddressingMode = ModbusDeviceAddress.AddressingModeSelection.ModbusSerial;
                             serialAddress.SlaveAddress = Byte.Parse(slaveAddressAttribute.Value);
                         }
                     }

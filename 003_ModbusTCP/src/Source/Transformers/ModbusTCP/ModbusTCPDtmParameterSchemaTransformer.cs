@@ -164,7 +164,7 @@ namespace Fdt.Transformers.ModbusTcp
                         if (Address is ModbusDeviceTcpAddress)
                         {
                             var modTcpAddress = Address as ModbusDeviceTcpAddress;
-                            modTcpAddress.AddressingMode = ModbusDeviceAddress.AddressingModeSelection.Static;
+                            modTcpAddress.AddressingMode = ModbusDeviceAddress.AddressingModeSelection.ModbusTcp;
 
                             modTcpAddress.TcpAddress = tcpAddress.Value;
 

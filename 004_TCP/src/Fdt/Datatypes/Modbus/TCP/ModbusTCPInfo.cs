@@ -5,6 +5,9 @@ namespace Fdt.Modbus
 {
     public abstract class ModbusTCPInfo : ModbusInfo
     {
+        private const string ProtocolIdString = "96EE676B-D55B-448D-A511-AB1A791512C0";
+        private static Guid _protocolGUID;
+
         public static Guid ProtocolId
         {
             get
