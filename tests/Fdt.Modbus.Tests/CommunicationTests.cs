@@ -202,6 +202,11 @@ namespace Fdt.Modbus.Tests
             Assert.Null(diagnostics.DiagnosticsData);
             var log = (ModbusGetCommEventLogResponse)tcp.CreateTransactionResponseFromXml(tcp.CreateTransactionResponseXml(new ModbusGetCommEventLogResponse(Reference, 1, 2, 3, null)));
             Assert.Null(log.Events);
+
+            var emptyLog = new ModbusGetCommEventLogResponse(Reference, 1, 0, 3, new byte[0]);
+            SameValues.Assert(emptyLog, tcp.CreateTransactionResponseFromXml(tcp.CreateTransactionResponseXml(emptyLog)));
+            var emptyDiagnostics = new ModbusDiagnosticsResponse(Reference, 0x000A, new ushort[0]);
+            SameValues.Assert(emptyDiagnostics, tcp.CreateTransactionResponseFromXml(tcp.CreateTransactionResponseXml(emptyDiagnostics)));
         }
 
         [Fact]

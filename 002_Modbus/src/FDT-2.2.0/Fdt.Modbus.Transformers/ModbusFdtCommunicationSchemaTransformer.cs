@@ -1638,7 +1638,7 @@ namespace Fdt.Transformers.Modbus
             Communication.Modbus.ModbusDiagnosticsResponse diagnosticsResponse = new Communication.Modbus.ModbusDiagnosticsResponse(communicationReference,
                                                                                                                                     UInt16.Parse(diagnosticsSubFct.Value,
                                                                                                                                                  NumberStyles.HexNumber),
-                                                                                                                                    diagnosticsData != null ? ConvertBinhexStringToArrayOfUnsignedShort(diagnosticsData.Value) : null);
+                                                                                                                                    diagnosticsData == null ? null : diagnosticsData.Value == string.Empty ? new ushort[0] : ConvertBinhexStringToArrayOfUnsignedShort(diagnosticsData.Value));
             return diagnosticsResponse;
         }
 
@@ -1665,7 +1665,7 @@ namespace Fdt.Transformers.Modbus
                                                                                                                                                     UInt16.Parse(commStatus.Value, NumberStyles.HexNumber), 
                                                                                                                                                     UInt16.Parse(eventCount.Value, NumberStyles.HexNumber), 
                                                                                                                                                     UInt16.Parse(messageCount.Value, NumberStyles.HexNumber),
-                                                                                                                                                    events != null ? ConvertBinhexStringToArrayOfBytes(events.Value) : null);
+                                                                                                                                                    events == null ? null : events.Value == string.Empty ? new byte[0] : ConvertBinhexStringToArrayOfBytes(events.Value));
             return getCommEventLogResponse;
         }
 
