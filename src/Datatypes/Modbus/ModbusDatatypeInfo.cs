@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using Fdt.Datatypes.Modbus;
 
 namespace Fdt.Datatypes.Modbus
 {

@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using Fdt.Dtm.Network.Modbus;
 
 namespace Fdt.Dtm.Network.Modbus
 {
