@@ -24,17 +24,17 @@ namespace Fdt.Transformers.Modbus
         /// <summary>
         /// Modbus Comm Schema namespace
         /// </summary>
-        protected static XNamespace NsModbusCommunication = (XNamespace)"x-schema:FDTModbusCommunicationSchema.xml";
+        protected static XNamespace NsModbusCommunication = "x-schema:FDTModbusCommunicationSchema.xml";
 
         /// <summary>
         /// Fdt Parent schema namespace
         /// </summary>
-        protected static XNamespace NsFdtParam = (XNamespace)"x-schema:DTMParameterSchema.xml";
+        protected static XNamespace NsFdtParam = "x-schema:DTMParameterSchema.xml";
 
         /// <summary>
         /// Modbus address schema namespace
         /// </summary>
-        protected static XNamespace NsModbusAddress = (XNamespace)"x-schema:FDTModbusAddressSchema.xml";
+        protected static XNamespace NsModbusAddress = "x-schema:FDTModbusAddressSchema.xml";
 
         /// <summary>
         /// Indicates whether the object can originate a client side connection and act as a client for receiving device initiated data transfer.
@@ -65,7 +65,7 @@ namespace Fdt.Transformers.Modbus
                 Guid communicationReference = GetCommunicationReferenceWithCheck(connectResponse);
 
                 // create response
-                var response = new Fdt.Communication.Modbus.ModbusConnectResponse(communicationReference, (Fdt.Dtm.Network.Modbus.ModbusDeviceAddress)null);
+                var response = new Fdt.Communication.Modbus.ModbusConnectResponse(communicationReference, null);
                 return response;
             }
             else
@@ -230,7 +230,7 @@ namespace Fdt.Transformers.Modbus
             CheckForNull(transactionRequest);
             Guid communicationReference = Guid.NewGuid();
 
-            byte[] emptyArayrOfBytes = new byte[3];
+            byte[] emptyArrayOfBytes = new byte[3];
 
             if (transactionRequest is Communication.Modbus.ModbusReadCoilsRequest)
             {
@@ -270,7 +270,7 @@ namespace Fdt.Transformers.Modbus
             }
             else if (transactionRequest is Communication.Modbus.ModbusGetCommEventLogRequest)
             {
-                return new Communication.Modbus.ModbusGetCommEventLogResponse(communicationReference, 0, 0, 0, emptyArayrOfBytes);
+                return new Communication.Modbus.ModbusGetCommEventLogResponse(communicationReference, 0, 0, 0, emptyArrayOfBytes);
             }
             else if (transactionRequest is Communication.Modbus.ModbusWriteMultipleCoilsRequest)
             {
@@ -282,7 +282,7 @@ namespace Fdt.Transformers.Modbus
             }
             else if (transactionRequest is Communication.Modbus.ModbusReportSlaveIDRequest)
             {
-                return new Communication.Modbus.ModbusReportSlaveIDResponse(communicationReference, emptyArayrOfBytes);
+                return new Communication.Modbus.ModbusReportSlaveIDResponse(communicationReference, emptyArrayOfBytes);
             }
             else if (transactionRequest is Communication.Modbus.ModbusReadFileRecordRequest)
             {
@@ -306,7 +306,7 @@ namespace Fdt.Transformers.Modbus
             }
             else if (transactionRequest is Communication.Modbus.ModbusEncapsulatedInterfaceTransportRequest)
             {
-                return new Communication.Modbus.ModbusEncapsulatedInterfaceTransportResponse(communicationReference, 0, emptyArayrOfBytes);
+                return new Communication.Modbus.ModbusEncapsulatedInterfaceTransportResponse(communicationReference, 0, emptyArrayOfBytes);
             }
             else if (transactionRequest is Communication.Modbus.ModbusReadDeviceIdentificationRequest)
             {
@@ -314,7 +314,7 @@ namespace Fdt.Transformers.Modbus
             }
             else if (transactionRequest is Communication.Modbus.ModbusPrivateRequest)
             {
-                return new Communication.Modbus.ModbusPrivateResponse(communicationReference, emptyArayrOfBytes);
+                return new Communication.Modbus.ModbusPrivateResponse(communicationReference, emptyArrayOfBytes);
             }
             else if (transactionRequest is Communication.Modbus.ModbusUnconfirmedPrivateRequest)
             {
@@ -1689,9 +1689,9 @@ namespace Fdt.Transformers.Modbus
         {
             Guid communicationReference = GetCommunicationReferenceWithCheck(element);
 
-            XAttribute ztData = GetAttributeWithCheck(element, "data");
+            XAttribute data = GetAttributeWithCheck(element, "data");
             Communication.Modbus.ModbusReportSlaveIDResponse reportSlaveIdResponse = new Communication.Modbus.ModbusReportSlaveIDResponse(communicationReference,
-                                                                                                                                          ConvertBinhexStringToArrayOfBytes(ztData.Value));
+                                                                                                                                          ConvertBinhexStringToArrayOfBytes(data.Value));
             return reportSlaveIdResponse;
         }
 
@@ -2377,10 +2377,9 @@ namespace Fdt.Transformers.Modbus
                 transactionElement.Add(numberOfObjects);
             }
 
-            Fdt.Communication.Modbus.ModbusReadDeviceIdentificationResponse readDeviceIdentificationResponse2 = transactionResponse as Fdt.Communication.Modbus.ModbusReadDeviceIdentificationResponse;
-            if (readDeviceIdentificationResponse2 != null)
+            if (readDeviceIdentificationResponse != null)
             {
-                var modbusIdentificationObjects = readDeviceIdentificationResponse2.ModbusIdentificationObjects;
+                var modbusIdentificationObjects = readDeviceIdentificationResponse.ModbusIdentificationObjects;
                 foreach (ModbusIdentificationObject identificationObject in modbusIdentificationObjects)
                 {
                     XElement identificationObjectElement = new XElement(NsModbusCommunication + "IdentificationObject");
@@ -2433,10 +2432,10 @@ namespace Fdt.Transformers.Modbus
             if (privateResponse != null)
             {
                 string binHexString = ConvertArrayOfBytesToBinHexString(privateResponse.PrivateResponse);
-                XAttribute privateRequest = new XAttribute("privateResponse", binHexString);
+                XAttribute privateResponseAttribute = new XAttribute("privateResponse", binHexString);
 
                 transactionElement.Add(reference);
-                transactionElement.Add(privateRequest);
+                transactionElement.Add(privateResponseAttribute);
             }
             element.Add(transactionElement);
 
@@ -2896,7 +2895,7 @@ namespace Fdt.Transformers.Modbus
                 this.TraceEvent(Frame.TraceEventType.Warning, "The communicationError attribute is not valid.");
             }
 
-            CommunicationError throwError = new CommunicationError(commError, myLabel);
+            CommunicationError error = new CommunicationError(commError, myLabel);
 
             XAttribute errorCodeAttribute = communicationError.Attribute("errorCode");
             if (errorCodeAttribute != null)
@@ -2907,7 +2906,7 @@ namespace Fdt.Transformers.Modbus
                 }
                 else
                 {
-                    throwError.ErrorCode = errorCodeAttribute.Value;
+                    error.ErrorCode = errorCodeAttribute.Value;
                 }
             }
             else
@@ -2925,7 +2924,7 @@ namespace Fdt.Transformers.Modbus
                 }
                 else
                 {
-                    throwError.ErrorDescriptor = descriptorAttribute.Value;
+                    error.ErrorDescriptor = descriptorAttribute.Value;
                 }
             }
             else
@@ -2933,7 +2932,7 @@ namespace Fdt.Transformers.Modbus
                 this.TraceEvent(Frame.TraceEventType.Verbose, "The descriptor is not provided.");
             }
 
-            return throwError;
+            return error;
         }
 
         /// <summary>
@@ -3242,7 +3241,7 @@ namespace Fdt.Transformers.Modbus
         private static Guid GetCommunicationReferenceFromAbortXml(XElement xml)
         {
             // Get all descendant elements
-            var elements = xml.Descendants().Select(element => element);
+            var elements = xml.Descendants();
 
             // Find an element whose name contains Abort
             // Once such an element is found, search its attributes for communicationReference and return it.
