@@ -99,7 +99,7 @@ namespace Fdt.Transformers.Modbus
                                                         );
             }
 
-            XElement UserDefinedBus = new XElement(NsFdtParam + "UserDefinedBus",
+            XElement userDefinedBus = new XElement(NsFdtParam + "UserDefinedBus",
                 new XAttribute(XNamespace.Xmlns + "mb", NsModbusAddress.ToString())
             );
 
@@ -132,11 +132,11 @@ namespace Fdt.Transformers.Modbus
 
                         XElement modbusSerial = new XElement(NsModbusAddress + "ModbusSerial");
 
-                        XAttribute slaveAdress = new XAttribute("slaveAddress", serialAddress.SlaveAddress.ToString());
+                        XAttribute slaveAddress = new XAttribute("slaveAddress", serialAddress.SlaveAddress.ToString());
 
-                        modbusSerial.Add(slaveAdress);
+                        modbusSerial.Add(slaveAddress);
 
-                        UserDefinedBus.Add(modbusSerial);
+                        userDefinedBus.Add(modbusSerial);
                     }
                 }
                 else if (id == ModbusTCPInfo.ProtocolId)
@@ -162,23 +162,23 @@ namespace Fdt.Transformers.Modbus
 
                         XElement modbusTCP = new XElement(NsModbusAddress + "ModbusTCP");
 
-                        XAttribute tcpAccessAdress = new XAttribute("tcpAddress", tcpAddress.TcpAddress);
+                        XAttribute tcpAccessAddress = new XAttribute("tcpAddress", tcpAddress.TcpAddress);
 
                         XAttribute tcpPort = new XAttribute("tcpPort", tcpAddress.TcpPort.ToString());
-                        XAttribute slaveAdress = new XAttribute("slaveAddress", tcpAddress.SlaveAddress.ToString());
+                        XAttribute slaveAddress = new XAttribute("slaveAddress", tcpAddress.SlaveAddress.ToString());
 
-                        modbusTCP.Add(tcpAccessAdress);
+                        modbusTCP.Add(tcpAccessAddress);
                         modbusTCP.Add(tcpPort);
-                        modbusTCP.Add(slaveAdress);
+                        modbusTCP.Add(slaveAddress);
 
-                        UserDefinedBus.Add(modbusTCP);
+                        userDefinedBus.Add(modbusTCP);
                     }
                 }
             }
 
             if (busInformation != null)
             {
-                busInformation.Add(UserDefinedBus);
+                busInformation.Add(userDefinedBus);
 
                 schemaRootElement.Add(busInformation);
             }
@@ -197,7 +197,7 @@ namespace Fdt.Transformers.Modbus
 
             if (protocolId == ModbusSerialInfo.ProtocolId)
             {
-                ModbusDeviceSerialAddress modbusAdress = new ModbusDeviceSerialAddress((byte)0);
+                ModbusDeviceSerialAddress modbusAddress = new ModbusDeviceSerialAddress(0);
 
                 FdtList<DeviceAddress> addresses = new FdtList<DeviceAddress>();
 
@@ -205,15 +205,15 @@ namespace Fdt.Transformers.Modbus
                 uint logicalAddress = 0;
 
                 // create a DeviceAddress for this modbus slave
-                var busDeviceAdress = new DeviceAddress<ModbusDeviceSerialAddress>(logicalAddress, modbusAdress);
+                var busDeviceAddress = new DeviceAddress<ModbusDeviceSerialAddress>(logicalAddress, modbusAddress);
 
-                addresses.Add(busDeviceAdress);
+                addresses.Add(busDeviceAddress);
 
                 addressInfo.DeviceAddresses = addresses;
             }
             else if (protocolId == ModbusTCPInfo.ProtocolId)
             {
-                ModbusDeviceTcpAddress modbusAdress = new ModbusDeviceTcpAddress("");
+                ModbusDeviceTcpAddress modbusAddress = new ModbusDeviceTcpAddress("");
 
                 FdtList<DeviceAddress> addresses = new FdtList<DeviceAddress>();
 
@@ -221,9 +221,9 @@ namespace Fdt.Transformers.Modbus
                 uint logicalAddress = 0;
 
                 // create a DeviceAddress for this modbus slave
-                var busDeviceAdress = new DeviceAddress<ModbusDeviceTcpAddress>(logicalAddress, modbusAdress);
+                var busDeviceAddress = new DeviceAddress<ModbusDeviceTcpAddress>(logicalAddress, modbusAddress);
 
-                addresses.Add(busDeviceAdress);
+                addresses.Add(busDeviceAddress);
 
                 addressInfo.DeviceAddresses = addresses;
             }

@@ -121,10 +121,10 @@ namespace Fdt.Transformers.ModbusSerial
                                 addressInfo = CreateAddressInfo(ModbusSerialInfo.ProtocolId);
                             }
                         }
-                        var modBusAddress = GetModbusAddress(ref addressInfo);
-                        if (modBusAddress is ModbusDeviceSerialAddress)
+                        var modbusAddress = GetModbusAddress(ref addressInfo);
+                        if (modbusAddress is ModbusDeviceSerialAddress)
                         {
-                            var serialAddress = modBusAddress as ModbusDeviceSerialAddress;
+                            var serialAddress = modbusAddress as ModbusDeviceSerialAddress;
                             serialAddress.AddressingMode = ModbusDeviceAddress.AddressingModeSelection.ModbusSerial;
                             serialAddress.SlaveAddress = Byte.Parse(slaveAddressAttribute.Value);
                         }

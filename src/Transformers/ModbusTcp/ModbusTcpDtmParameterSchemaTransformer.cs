@@ -39,20 +39,20 @@ namespace Fdt.Transformers.ModbusTcp
         /// </summary>
         /// <param name="oldParameterDocument">Current parameter XML document</param>
         /// <param name="newAddress">New address information, used to setup the Address element</param>
-        /// <param name="activeProtocolId">The activeUsedProtcol </param>
+        /// <param name="activeProtocolId">The activeUsedProtocol </param>
         /// <returns> The new parameter XML document with changed address in it</returns>
         public override string ChangeAddress(string oldParameterDocument, AddressInfo newAddress, List<Guid> activeProtocolId)
         {
-            ModbusDeviceAddress modbusaddress = GetModbusAddress(ref newAddress);
+            ModbusDeviceAddress modbusAddress = GetModbusAddress(ref newAddress);
 
-            if (modbusaddress == null)
+            if (modbusAddress == null)
             {
                 return oldParameterDocument;
             }
 
             try
             {
-                modbusaddress.Verify();
+                modbusAddress.Verify();
             }
             catch (Exception e)
             {
@@ -69,9 +69,9 @@ namespace Fdt.Transformers.ModbusTcp
                 {
                     if (activeProtocolId[0] == ModbusTCPInfo.ProtocolId)
                     {
-                        var tcpAddress = ((ModbusDeviceTcpAddress)modbusaddress).TcpAddress;
-                        var tcpPort = ((ModbusDeviceTcpAddress)modbusaddress).TcpPort;
-                        var slaveAddress = ((ModbusDeviceTcpAddress)modbusaddress).SlaveAddress;
+                        var tcpAddress = ((ModbusDeviceTcpAddress)modbusAddress).TcpAddress;
+                        var tcpPort = ((ModbusDeviceTcpAddress)modbusAddress).TcpPort;
+                        var slaveAddress = ((ModbusDeviceTcpAddress)modbusAddress).SlaveAddress;
                         SetIpAddressFromDtmDevice(dtmElement, tcpAddress, tcpPort, slaveAddress);
                     }
                     else
@@ -113,14 +113,14 @@ namespace Fdt.Transformers.ModbusTcp
             foreach(var busInformation in busInformationList)
             {
                 //<UserDefinedBus>
-                var userDefinedBusList = busInformation.Element(NsParameters + "UserDefinedBus");
-                if (userDefinedBusList != null)
+                var userDefinedBus = busInformation.Element(NsParameters + "UserDefinedBus");
+                if (userDefinedBus != null)
                 {
                     XElement modbusTcpBusAddressElement = null;
-                    foreach (var item in userDefinedBusList.Elements())
+                    foreach (var item in userDefinedBus.Elements())
                     {
-                        string elementpName = item.Name.ToString();
-                        if (elementpName.Contains("ModbusTCP"))
+                        string elementName = item.Name.ToString();
+                        if (elementName.Contains("ModbusTCP"))
                         {
                             modbusTcpBusAddressElement = item;
                         }
@@ -160,10 +160,10 @@ namespace Fdt.Transformers.ModbusTcp
                                 addressInfo = CreateAddressInfo(ModbusTCPInfo.ProtocolId);
                             }
                         }
-                        var Address = GetModbusAddress(ref addressInfo);
-                        if (Address is ModbusDeviceTcpAddress)
+                        var address = GetModbusAddress(ref addressInfo);
+                        if (address is ModbusDeviceTcpAddress)
                         {
-                            var modTcpAddress = Address as ModbusDeviceTcpAddress;
+                            var modTcpAddress = address as ModbusDeviceTcpAddress;
                             modTcpAddress.AddressingMode = ModbusDeviceAddress.AddressingModeSelection.ModbusTcp;
 
                             modTcpAddress.TcpAddress = tcpAddress.Value;
