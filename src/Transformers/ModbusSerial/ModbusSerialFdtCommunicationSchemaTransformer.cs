@@ -36,7 +36,7 @@ namespace Fdt.Transformers.ModbusSerial
                 throw new FdtXmlTransformationException("The expected element 'ConnectRequest' could not be found in the provided xml document.");
             }
 
-            XAttribute systemTagAttribute = GetAttributeWithCheck(connectRequestElement, Fdt121Schema.NsFdt, "systemTag");
+            GetAttributeWithCheck(connectRequestElement, Fdt121Schema.NsFdt, "systemTag");
 
             var systemTag = CreateGuidWithCheck(fdt121SystemTag);
 

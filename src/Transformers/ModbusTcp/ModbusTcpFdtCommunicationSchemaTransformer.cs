@@ -37,7 +37,7 @@ namespace Fdt.Transformers.ModbusTcp
         /// <param name="xmlConnectRequest">The connect request XML document</param>
         /// <param name="xmlParameterDocument">The parameter XML document</param>
         /// <param name="fdt121SystemTag">The Fdt121 system tag</param>
-        /// <param name="activeProtocolId">The activeUserdProtocol</param>
+        /// <param name="activeProtocolId">The activeUsedProtocol</param>
         /// <returns>The connect request object</returns>
         public override ConnectRequest CreateConnectRequestFromXml(string xmlConnectRequest, string xmlParameterDocument, string fdt121SystemTag, System.Collections.Generic.List<System.Guid> activeProtocolId)
         {
@@ -61,13 +61,13 @@ namespace Fdt.Transformers.ModbusTcp
             XElement modbusTcpElement = connectRequestElement.Descendants(NsModbusAddress + "ModbusTCP").FirstOrDefault();
             if (modbusTcpElement != null)
             {
-                XAttribute tcpaddressElement = GetAttributeWithCheck(modbusTcpElement, "tcpAddress");
-                ModbusDeviceTcpAddress modbusTcpAddress = new ModbusDeviceTcpAddress(tcpaddressElement.Value);
+                XAttribute tcpAddressAttribute = GetAttributeWithCheck(modbusTcpElement, "tcpAddress");
+                ModbusDeviceTcpAddress modbusTcpAddress = new ModbusDeviceTcpAddress(tcpAddressAttribute.Value);
 
-                XAttribute tcpPortElement = modbusTcpElement.Attribute("tcpPort");
-                if (tcpPortElement != null)
+                XAttribute tcpPortAttribute = modbusTcpElement.Attribute("tcpPort");
+                if (tcpPortAttribute != null)
                 {
-                    modbusTcpAddress.TcpPort = int.Parse(tcpPortElement.Value);
+                    modbusTcpAddress.TcpPort = int.Parse(tcpPortAttribute.Value);
                 }
 
                 XAttribute slaveAddress = modbusTcpElement.Attribute("slaveAddress");
@@ -112,22 +112,22 @@ namespace Fdt.Transformers.ModbusTcp
                 XAttribute systemTag = new XAttribute(Fdt121Schema.NsFdt + "systemTag", mbusCon.DtmSystemTag);
                 connectRequestElement.Add(systemTag);
                 XElement modbusTcpElement = new XElement(NsModbusAddress + "ModbusTCP");
-                XAttribute tcpaddressElement = new XAttribute("tcpAddress", (mbusCon.Address as ModbusDeviceTcpAddress).TcpAddress);
+                XAttribute tcpAddressAttribute = new XAttribute("tcpAddress", modbusTcpAddress.TcpAddress);
 
                 if (modbusTcpAddress.TcpPort != null)
                 {
-                    XAttribute tcpportElement = new XAttribute("tcpPort", (mbusCon.Address as ModbusDeviceTcpAddress).TcpPort.ToString());
-                    modbusTcpElement.Add(tcpportElement);
+                    XAttribute tcpPortAttribute = new XAttribute("tcpPort", modbusTcpAddress.TcpPort.ToString());
+                    modbusTcpElement.Add(tcpPortAttribute);
                 }
 
                 if (modbusTcpAddress.SlaveAddress != null)
                 {
 
-                    XAttribute mbaddressElement = new XAttribute("slaveAddress", (mbusCon.Address as ModbusDeviceTcpAddress).SlaveAddress.ToString());
-                    modbusTcpElement.Add(mbaddressElement);
+                    XAttribute slaveAddressAttribute = new XAttribute("slaveAddress", modbusTcpAddress.SlaveAddress.ToString());
+                    modbusTcpElement.Add(slaveAddressAttribute);
                 }
 
-                modbusTcpElement.Add(tcpaddressElement);
+                modbusTcpElement.Add(tcpAddressAttribute);
                 connectRequestElement.Add(modbusTcpElement);
                 root.Add(connectRequestElement);
                 return root.ToString();
