@@ -236,11 +236,11 @@ namespace Fdt.Transformers.Modbus
         {
             var iecDatatype = IECDatatype.WSTRING;
 
-            var iecDataType = fdtChannelXml.Attribute("iecDataType");
+            var iecDataTypeAttribute = fdtChannelXml.Attribute("iecDataType");
 
-            if (iecDataType != null)
+            if (iecDataTypeAttribute != null)
             {
-                iecDatatype = GetFdt2IecDatatypeFromFdt121IecDatatype(iecDataType);
+                iecDatatype = GetFdt2IecDatatypeFromFdt121IecDatatype(iecDataTypeAttribute);
             }
             else
             {

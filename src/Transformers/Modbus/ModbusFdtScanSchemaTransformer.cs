@@ -42,11 +42,11 @@ namespace Fdt.Transformers.Modbus
         /// <returns>The device ident info object.</returns>
         public FdtList<DeviceIdentInfo> ExtractDeviceIdentInfoFromXml(Guid protocolId, string identInfoXml)
         {
-            XElement xifdt = ThrowFdtXmlTransformationExceptionIfInvalidIdentificationXml(identInfoXml, NsModbusDeviceTypeIdent, "DeviceIdentifications");
+            XElement xidentifications = ThrowFdtXmlTransformationExceptionIfInvalidIdentificationXml(identInfoXml, NsModbusDeviceTypeIdent, "DeviceIdentifications");
 
             var identInfoList = new FdtList<DeviceIdentInfo>();
 
-            foreach (XElement xinfo in xifdt.Elements(NsModbusDeviceTypeIdent + "DeviceIdentification"))
+            foreach (XElement xinfo in xidentifications.Elements(NsModbusDeviceTypeIdent + "DeviceIdentification"))
             {
                 DeviceSupportLevel supportLevel = DeviceSupportLevel.SpecificSupport;
                 XAttribute xsupportLevel = xinfo.Attribute(NsModbusIdent + "idDTMSupportLevel");
@@ -72,7 +72,7 @@ namespace Fdt.Transformers.Modbus
                     }
                 }
 
-                // get the protocol specific DeviceIdent inforamtion
+                // get the protocol specific DeviceIdent information
                 DeviceIdentValue<string> vendorName = GetIdentValue(xinfo, "IdManufacturer", "vendorName", "Vendor Name", NsModbusDeviceTypeIdent, NsModbusIdent);
                 DeviceIdentValue<string> productCode = GetIdentValue(xinfo, "IdTypeID", "productCode", "Product Code", NsModbusDeviceTypeIdent, NsModbusIdent);
                 DeviceIdentValue<string> majorMinorRevision = GetIdentValue(xinfo, "IdSoftwareRevision", "majorMinorRevision", "Major Minor Revision", NsModbusDeviceTypeIdent, NsModbusIdent);
@@ -81,7 +81,7 @@ namespace Fdt.Transformers.Modbus
                 DeviceIdentValue<string> modelName;
                 DeviceIdentValue<string> vendorURL;
                 DeviceIdentValue<string> userApplicationName;
-                GetProtocolSepcificDeviceIdentValues(xinfo, out productName, out modelName, out vendorURL, out userApplicationName);
+                GetProtocolSpecificDeviceIdentValues(xinfo, out productName, out modelName, out vendorURL, out userApplicationName);
 
                 var devIdent = new ModbusDeviceIdentInfo(new DeviceIdentValue<Guid?>("BusProtocol", protocolId),
                     vendorName, productCode, majorMinorRevision, productName, modelName, vendorURL, userApplicationName);
@@ -105,11 +105,11 @@ namespace Fdt.Transformers.Modbus
         /// <returns>The device ident info object.</returns>
         public FdtList<DeviceScanInfo> ExtractDeviceScanInfoFromXml(Guid protocolId, string scanResponseXml)
         {
-            XElement xifdt = ThrowFdtXmlTransformationExceptionIfInvalidIdentificationXml(scanResponseXml, NsModbusScanIdent, "ScanIdentifications");
+            XElement xidentifications = ThrowFdtXmlTransformationExceptionIfInvalidIdentificationXml(scanResponseXml, NsModbusScanIdent, "ScanIdentifications");
 
             var scanInfoList = new FdtList<DeviceScanInfo>();
 
-            foreach (XElement xinfo in xifdt.Elements(NsModbusScanIdent + "ScanIdentification"))
+            foreach (XElement xinfo in xidentifications.Elements(NsModbusScanIdent + "ScanIdentification"))
             {
                 ModbusDeviceAddress address = GetModbusAddressFromScanIdentification(xinfo);
                 string vendorName = GetScanInfoString(xinfo, "IdManufacturer", "vendorName", NsModbusScanIdent, NsModbusIdent);
@@ -120,7 +120,7 @@ namespace Fdt.Transformers.Modbus
                 string modelName;
                 string vendorURL;
                 string userApplicationName;
-                GetProtocolSepcificScanInformationValues(xinfo, out productName, out modelName, out vendorURL, out userApplicationName);
+                GetProtocolSpecificScanInformationValues(xinfo, out productName, out modelName, out vendorURL, out userApplicationName);
 
                 var scanInfo = new ModbusDeviceScanInfo(address, vendorName, productCode, majorMinorRevision, vendorURL, productName, modelName, userApplicationName);
                 scanInfo.BusProtocolId = protocolId;
@@ -192,10 +192,10 @@ namespace Fdt.Transformers.Modbus
                     tcpDeviceAddress.TcpPort = int.Parse(xTcpPort.Value);
                 }
 
-                XAttribute xMBus = mbTcpAddressElement.Attribute("slaveAddress");
-                if (xMBus != null && xMBus.Value != string.Empty)
+                XAttribute xSlaveAddress = mbTcpAddressElement.Attribute("slaveAddress");
+                if (xSlaveAddress != null && xSlaveAddress.Value != string.Empty)
                 {
-                    tcpDeviceAddress.SlaveAddress = int.Parse(xMBus.Value);
+                    tcpDeviceAddress.SlaveAddress = int.Parse(xSlaveAddress.Value);
                 }
             }
 
@@ -212,10 +212,10 @@ namespace Fdt.Transformers.Modbus
             ModbusDeviceAddress modbusDeviceAddress = null;
 
             // Modbus serial address consist of Slave address (mandatory)
-            XAttribute xMBus = mbSerialAddressElement.Attribute("slaveAddress");
-            if (xMBus != null && xMBus.Value != string.Empty)
+            XAttribute xSlaveAddress = mbSerialAddressElement.Attribute("slaveAddress");
+            if (xSlaveAddress != null && xSlaveAddress.Value != string.Empty)
             {
-                modbusDeviceAddress = new ModbusDeviceSerialAddress(byte.Parse(xMBus.Value));
+                modbusDeviceAddress = new ModbusDeviceSerialAddress(byte.Parse(xSlaveAddress.Value));
                 modbusDeviceAddress.AddressingMode = ModbusDeviceAddress.AddressingModeSelection.ModbusSerial;
             }
 
@@ -280,7 +280,7 @@ namespace Fdt.Transformers.Modbus
         }
 
         private static DeviceIdentValue<string> GetIdentValue(XElement xinfoElement, string elementName, string attributeName,
-            string protocollSpecificName, XNamespace nsDeviceTypeIdent, XNamespace nsIdent)
+            string protocolSpecificName, XNamespace nsDeviceTypeIdent, XNamespace nsIdent)
         {
             DeviceIdentValue<string> val = null;
             XElement xelement = xinfoElement.Element(nsDeviceTypeIdent + elementName);
@@ -308,7 +308,7 @@ namespace Fdt.Transformers.Modbus
             }
             if (val != null)
             {
-                val.ProtocolSpecificName = protocollSpecificName;
+                val.ProtocolSpecificName = protocolSpecificName;
             }
             return val;
         }
@@ -345,7 +345,7 @@ namespace Fdt.Transformers.Modbus
         /// <param name="userApplicationName">
         /// The user application name value.
         /// </param>
-        private void GetProtocolSepcificDeviceIdentValues(
+        private void GetProtocolSpecificDeviceIdentValues(
             XElement deviceIdentificationElement,
             out DeviceIdentValue<string> productName,
             out DeviceIdentValue<string> modelName,
@@ -439,7 +439,7 @@ namespace Fdt.Transformers.Modbus
         /// <param name="userApplicationName">
         /// The user application name value.
         /// </param>
-        private void GetProtocolSepcificScanInformationValues(
+        private void GetProtocolSpecificScanInformationValues(
             XElement scanIdentificationElement,
             out string productName,
             out string modelName,
